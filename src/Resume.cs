@@ -1,0 +1,34 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.Windows.Speech;
+
+public class Resume : MonoBehaviour
+{
+    public string sceneName;
+
+    private KeywordRecognizer recogniser;
+    /// <summary>
+    /// Any recognised "Alleluia" resumes play by unfreezing time and unloading the pause scene.
+    /// </summary>
+    private string[] keywords = new string[] { "Alleluia" };
+    private void Start()
+    {
+        InitRecognizer();
+    }
+
+
+    void InitRecognizer()
+    {
+        // The recogniser is started here and never stopped or disposed in this class.
+        recogniser = new KeywordRecognizer(keywords);
+        recogniser.OnPhraseRecognized += KeywordRecogniserOnPhraseRecognised;
+        recogniser.Start();
+    }
+
+    void KeywordRecogniserOnPhraseRecognised(PhraseRecognizedEventArgs args)
+    {
+        Time.timeScale = 1;
+        SceneManager.UnloadSceneAsync(sceneName);
+
+    }
+}
