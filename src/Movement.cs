@@ -42,8 +42,6 @@ public class Movement : MonoBehaviour
     {
         if (!automaticMovement)
         {
-            // GetInputDirection always returns zero, so manual movement never happens;
-            // inputDirection is never assigned.
             if (GetInputDirection().magnitude > 0.1f)
             {
                 Move(inputDirection, speed, Space.World);
@@ -61,7 +59,8 @@ public class Movement : MonoBehaviour
 
     public Vector3 GetInputDirection()
     {
-        return Vector3.zero;
+        inputDirection = new Vector3(Input.GetAxis(horizontalAxis), Input.GetAxis(verticalAxis), 0);
+        return inputDirection;
     }
 
     public void Move(Vector3 direction, float speed, Space space)

@@ -84,11 +84,10 @@ public class PlayerShooter : MonoBehaviour
         }
         else if(currentBulletType == BulletType.MuroFede)
         {
-            // powerUpReady is never cleared here, so once filled, the shield can be cast again and
-            // again.
             if (powerUpReady)
             {
                 muroDellaFede.Shoot(playerHealth);
+                ResePowerUp();
             }
         }
     }
