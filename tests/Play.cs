@@ -1,0 +1,37 @@
+using System;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>Starts each test on a new stand-in engine, the way the example starts the game.</summary>
+static class Play
+{
+    /// <summary>MainScene as the example builds it, after its first frame (every Start has run).</summary>
+    public static GameObject Main()
+    {
+        Open("MainScene");
+        return GameObject.Find("Player");
+    }
+
+    /// <summary>A scene of the example's, after its first frame.</summary>
+    public static void Open(string scene)
+    {
+        Engine.Reset();
+        Engine.Output = null;
+        Scenes.Register();
+        SceneManager.LoadScene(scene);
+        Engine.Frame();
+    }
+
+    /// <summary>A scene of the test's own, after its first frame.</summary>
+    public static void Build(Action build)
+    {
+        Engine.Reset();
+        Engine.Output = null;
+        Engine.Scene("Test", build);
+        SceneManager.LoadScene("Test");
+        Engine.Frame();
+    }
+}
