@@ -9,7 +9,7 @@ using Xunit;
 static class Play
 {
     /// <summary>MainScene as the example builds it, after its first frame (every Start has run).</summary>
-    public static GameObject Main()
+    public static GameObject MainScene()
     {
         Open("MainScene");
         return GameObject.Find("Player");

@@ -26,6 +26,7 @@ namespace UnityEngine
         internal static readonly List<Scene> scenes = new List<Scene>();
         internal static readonly List<KeywordRecognizer> recognizers = new List<KeywordRecognizer>();
         internal static Scene active, target;
+        internal static bool outside;
         internal static int building;
         internal static double clock;
         static readonly Scene kept = new Scene("DontDestroyOnLoad");
@@ -49,10 +50,10 @@ namespace UnityEngine
         /// <summary>Builds objects outside every scene: never ticked, never found, copied by Instantiate.</summary>
         public static GameObject Prefab(Func<GameObject> build)
         {
-            var saved = target;
-            target = null;
+            var saved = outside;
+            outside = true;
             try { return build(); }
-            finally { target = saved; }
+            finally { outside = saved; }
         }
 
         /// <summary>A phrase heard by the speech recognizer.</summary>
@@ -206,11 +207,11 @@ namespace UnityEngine
             scenes.Add(scene);
             if (single || active is null) active = scene;
             Say("scene opened " + name);
-            var saved = target;
-            target = scene;
+            var saved = (target, outside);
+            (target, outside) = (scene, false);
             building++;
             try { build(); }
-            finally { target = saved; building--; }
+            finally { (target, outside) = saved; building--; }
             foreach (var root in objects.Where(g => g.scene == scene && g.transform.parent is null).ToArray()) root.Refresh();
         }
 
@@ -243,10 +244,7 @@ namespace UnityEngine
         {
             var source = original as GameObject ?? ((Component)(Object)original).gameObject;
             var map = new Dictionary<Object, Object>();
-            var saved = target;
-            target = null;
-            var root = Clone(source, map);
-            target = saved;
+            var root = Prefab(() => Clone(source, map));
             foreach (var (from, to) in map.Where(p => p.Key is Component).Select(p => ((Component)p.Key, (Component)p.Value)))
                 for (var t = from.GetType(); t != typeof(Component); t = t.BaseType)
                     foreach (var field in t.GetFields(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))

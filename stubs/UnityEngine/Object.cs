@@ -50,7 +50,7 @@ namespace UnityEngine
             this.name = name;
             transform = (Transform)Activator.CreateInstance(components.FirstOrDefault(typeof(Transform).IsAssignableFrom) ?? typeof(Transform));
             Attach(transform);
-            Engine.SetScene(this, Engine.target);
+            Engine.SetScene(this, Engine.outside ? null : Engine.target ?? Engine.active);
             foreach (var type in components.Where(t => !typeof(Transform).IsAssignableFrom(t)))
                 AddComponent(type);
         }
