@@ -330,7 +330,7 @@ public class WorldTests
             if (now == fill) continue;
             changes.Add(Time.time);
             Assert.InRange(delta, -0.001f, 0.001f); // eased back to zero since the last pick
-            Assert.Equal((now - fill) * (1 - 5 / 60f), material.GetFloat("_Delta"), 3);
+            Assert.Equal((now - fill) * (1 - 5 / 60f), material.GetFloat("_Delta"), 0.001f);
         }
         Assert.Equal(new[] { 2.0, 4.0 }, changes.Select(t => System.Math.Round(t, 1)));
         Assert.Equal(0, original.GetFloat("_Fill"));
