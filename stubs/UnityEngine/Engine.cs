@@ -248,7 +248,7 @@ namespace UnityEngine
             foreach (var (from, to) in map.Where(p => p.Key is Component).Select(p => ((Component)p.Key, (Component)p.Value)))
                 for (var t = from.GetType(); t != typeof(Component); t = t.BaseType)
                     foreach (var field in t.GetFields(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
-                        if ((field.IsPublic || t.Assembly == typeof(Engine).Assembly) && !field.IsNotSerialized)
+                        if ((field.IsPublic || t.Assembly == typeof(Engine).Assembly) && !field.IsDefined(typeof(NonSerializedAttribute)))
                             field.SetValue(to, Remap(field.GetValue(from), map));
             root.name = source.name + "(Clone)";
             var (position, rotation) = pose ?? (source.transform.position, source.transform.rotation);
