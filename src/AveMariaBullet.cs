@@ -56,14 +56,14 @@ public class AveMariaBullet : Bullet
             return;
 
         ParticleSystem.EmissionModule emissionModule = auraParticle.emission;
-        auraVfx.SetActive(true);
-        // Cancels the pending ResetStateCor, so a phrase spoken in time stops the weaker laser and
-        // the next level can be reached.
-        StopAllCoroutines();
         switch (bulletType)
         {
 
             case BulletType.AveMaria:
+                auraVfx.SetActive(true);
+                // Cancels the pending ResetStateCor, so a phrase spoken in time stops the weaker
+                // laser and the next level can be reached.
+                StopAllCoroutines();
                 currentState = BulletType.AveMaria;
                 startParticle.gameObject.SetActive(false);
 
@@ -77,10 +77,11 @@ public class AveMariaBullet : Bullet
                 break;
 
 
-            // Out of order this case does nothing, but the aura was already switched on above.
+            // Out of order this case does nothing, and the pending laser still fires.
             case BulletType.PienaDiGrazia:
                 if (currentState == BulletType.AveMaria)
                 {
+                    StopAllCoroutines();
                     currentState = BulletType.PienaDiGrazia;
                     startParticle.gameObject.SetActive(true);
                     StartCoroutine(ResetStateCor());
@@ -94,6 +95,7 @@ public class AveMariaBullet : Bullet
             case BulletType.SignoreConTe:
                 if (currentState == BulletType.PienaDiGrazia)
                 {
+                    StopAllCoroutines();
                     currentState = BulletType.SignoreConTe;
                     emissionModule.rateOverTime = 10;
                     // The last phrase fires at once; it does not wait for shootDelay.
@@ -224,5 +226,6 @@ public class AveMariaBullet : Bullet
         rayVfx.gameObject.SetActive(false);
         shooting = false;
         auraVfx.SetActive(false);
+        currentState = BulletType.None;
     }
 }

@@ -55,4 +55,9 @@ public class Menu : MonoBehaviour
 
         StartCoroutine(InNomeDiDioCroutine());
     }
+
+    private void OnDestroy()
+    {
+        recogniser.Dispose();
+    }
 }

@@ -73,12 +73,16 @@ public class Monster : MonoBehaviour
         float speedY = 0;
         if (moveTowardsPlayer)
         {
-            // Only gaps above 1 are clamped, so upward pursuit tops out at movementSpeedY per
-            // second, while a gap of -3 moves three times that fast downward.
+            // Gaps beyond 1 either way are clamped, so pursuit tops out at movementSpeedY per
+            // second up or down.
             var vectorY = player.transform.position.y - transform.position.y;
             if (vectorY > 1f)
             {
                 vectorY = 1f;
+            }
+            else if (vectorY < -1f)
+            {
+                vectorY = -1f;
             }
 
             speedY = vectorY * Time.deltaTime * movementSpeedY;

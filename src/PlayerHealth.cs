@@ -6,6 +6,7 @@ public class PlayerHealth : MonoBehaviour
     public int damage;
     private int currentHealth;
     private int maxHealth = 3;
+    private bool isDead;
 
     private string bulletTag = "Bullet";
 
@@ -44,8 +45,8 @@ public class PlayerHealth : MonoBehaviour
             Debug.Log(other.name);
         }
         // Death is checked after every trigger, even while shielded, so health already at 0 or
-        // below starts DoDeath again on each later contact.
-        if (currentHealth <= 0)
+        // below starts DoDeath on the next contact, once.
+        if (currentHealth <= 0 && !isDead)
         {
             StartCoroutine(DoDeath());
         }
@@ -85,6 +86,7 @@ public class PlayerHealth : MonoBehaviour
 
     IEnumerator DoDeath()
     {
+        isDead = true;
         Instantiate(Resources.Load("Explosion"), transform.position, transform.rotation);
         Renderer[] renderers = GetComponentsInChildren<Renderer>();
         for (int i = 0; i < renderers.Length; i++)

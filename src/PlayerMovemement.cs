@@ -34,7 +34,7 @@ public class PlayerMovemement : MonoBehaviour
 
     void Update()
     {
-        audioSourceMain.Play();
+        if (!audioSourceMain.isPlaying) audioSourceMain.Play();
         if (!CanMove) return;
 
         WaitInput();
@@ -46,8 +46,8 @@ public class PlayerMovemement : MonoBehaviour
     {
         rb.useGravity = false;
         rb.constraints = RigidbodyConstraints.FreezeRotationY;
-        rb.constraints = RigidbodyConstraints.FreezeRotationX;
-        rb.constraints = RigidbodyConstraints.FreezeRotationZ;
+        rb.constraints |= RigidbodyConstraints.FreezeRotationX;
+        rb.constraints |= RigidbodyConstraints.FreezeRotationZ;
     }
     private void WaitInput()
     {

@@ -19,7 +19,7 @@ public class Resume : MonoBehaviour
 
     void InitRecognizer()
     {
-        // The recogniser is started here and never stopped or disposed in this class.
+        // The recogniser is started here and disposed when the pause scene is unloaded.
         recogniser = new KeywordRecognizer(keywords);
         recogniser.OnPhraseRecognized += KeywordRecogniserOnPhraseRecognised;
         recogniser.Start();
@@ -30,5 +30,10 @@ public class Resume : MonoBehaviour
         Time.timeScale = 1;
         SceneManager.UnloadSceneAsync(sceneName);
 
+    }
+
+    private void OnDestroy()
+    {
+        recogniser.Dispose();
     }
 }

@@ -29,4 +29,9 @@ public class Victory : MonoBehaviour
         Time.timeScale = 1;
         SceneManager.LoadScene("MenuScene");
     }
+
+    private void OnDestroy()
+    {
+        recogniser.Dispose();
+    }
 }

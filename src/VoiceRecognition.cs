@@ -15,7 +15,7 @@ public class VoiceRecognition : MonoBehaviour
     private AudioSource padreNostro;
     Dictionary<string, System.Action> keywords = new Dictionary<string, System.Action>();
     private int keywordsIndex;
-    private int prevIndex;
+    private int prevIndex = -1;
     public float timer = 0;
     public float micLoudness;
 
@@ -91,6 +91,12 @@ public class VoiceRecognition : MonoBehaviour
         keywordRecognizer.OnPhraseRecognized += KeywordRecogniserOnPhraseRecognised;
         keywordRecognizer.Start();
 
+    }
+
+    private void OnDestroy()
+    {
+        keywordRecognizer.Dispose();
+        StopMicrophone();
     }
 
     float GetMaxLevel()

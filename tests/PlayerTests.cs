@@ -50,6 +50,7 @@ public class PlayerTests
         Engine.SetAxis("Vertical", 1);
         Engine.Run(0.5f);
         Assert.Equal(end, player.position);
+        Assert.Equal(1, player.GetComponent<PlayerMovemement>().audioSourceMain.playCount);
     }
 
     [Fact]
@@ -212,13 +213,21 @@ public class PlayerTests
         Play.MainScene();
         Engine.Hear("Piena di grazia");
         Engine.Hear("Il signore e con te");
-        Assert.False(Shown("Ray"));
+        Assert.False(Shown("Ray") || Shown("Aura"));
         Engine.Hear("Ave Maria");
         Engine.Hear("Piena di grazia");
         Engine.Run(1.9f);
         Assert.False(Shown("Ray"));
         Engine.Run(0.2f);
         Assert.True(Shown("Level2") && !Shown("Level3"));
+        // A finished laser starts the sequence over; a phrase out of order keeps the pending shot.
+        Engine.Run(2);
+        Engine.Hear("Il signore e con te");
+        Assert.False(Shown("Ray") || Shown("Aura"));
+        Engine.Hear("Ave Maria");
+        Engine.Hear("Il signore e con te");
+        Engine.Run(2.1f);
+        Assert.True(Shown("Level1") && !Shown("Level2"));
     }
 
     [Fact]

@@ -71,6 +71,10 @@ public class WorldTests
         Engine.Run(0.5f);
         Assert.Equal(1, Time.timeScale);
         AssertOpen("MainScene");
+        var log = new List<string>();
+        Engine.Output = log.Add;
+        Engine.Hear("Alleluia"); // the closed menu no longer listens
+        Assert.Empty(log);
     }
 
     [Fact]
@@ -98,6 +102,9 @@ public class WorldTests
         Assert.Equal(1, Time.timeScale);
         AssertOpen("MainScene");
         Assert.True(player != null);
+        Engine.Hear("Porco dio");
+        Engine.Hear("Alleluia");
+        Assert.Equal(0, Time.timeScale);
     }
 
     [Fact]
@@ -154,10 +161,10 @@ public class WorldTests
     public void Monsters_MoveTowardPlayer_ShootHim_DieAfterMaxHealthHits()
     {
         var player = Play.MainScene();
-        var monster = Place(0, 4, 3);
+        var monster = Place(0, 4, 2);
         Engine.Run(1);
         Assert.Equal(2.5f, monster.position.x, 2);
-        Assert.InRange(monster.position.y, 1.5f, 2.2f);
+        Assert.Equal(1.5f, monster.position.y, 2); // pursues down no faster than up
         Engine.Run(2.1f);
         var shot = Assert.Single(Shots()).GetComponent<MonsterBullet>().transform;
         var from = shot.position;
@@ -202,10 +209,12 @@ public class WorldTests
         Place(1, 2, 2); // shoots him from above
         Engine.Run(4);
         Assert.True(Shown("Health1"));
+        var log = new List<string>();
+        Engine.Output = log.Add;
         Place(1, -5, 0);
-        Place(1, -5, 0); // two hits at once: two deaths
+        Place(1, -5, 0); // two hits at once: one death
         Engine.Run(0.1f);
-        Assert.True(Shown("Explosion(Clone)"));
+        Assert.Single(log, "created Explosion(Clone)");
         Assert.False(player.GetComponent<Renderer>().enabled);
         Engine.Run(1.6f);
         AssertOpen("MainScene");
@@ -237,6 +246,10 @@ public class WorldTests
         Engine.Hear("Alleluia");
         AssertOpen("MenuScene");
         Assert.Equal(1, Time.timeScale);
+        Engine.Frame();
+        Engine.Hear("Alleluia");
+        Engine.Run(8.1f);
+        AssertOpen("MenuScene", "SplashScreen");
     }
 
     [Fact]

@@ -24,14 +24,16 @@ namespace UnityEngine.Windows.Speech
             if (!Engine.recognizers.Contains(this)) Engine.recognizers.Add(this);
         }
 
-        /// <summary>Raises the event with the keyword as written, letter case aside; handlers of destroyed behaviours are passed over.</summary>
+        /// <summary>Stops listening for good.</summary>
+        public void Dispose() => Engine.recognizers.Remove(this);
+
+        /// <summary>Raises the event with the keyword as written, letter case aside, while started and not disposed, even for a destroyed behaviour.</summary>
         internal void Hear(string phrase)
         {
             var keyword = keywords.FirstOrDefault(k => string.Equals(k, phrase, StringComparison.OrdinalIgnoreCase));
-            if (keyword == null || OnPhraseRecognized == null) return;
+            if (keyword == null || OnPhraseRecognized == null || !Engine.recognizers.Contains(this)) return;
             foreach (Action<PhraseRecognizedEventArgs> handler in OnPhraseRecognized.GetInvocationList())
-                if (!(handler.Target is Object owner) || owner != null)
-                    Engine.Guard(() => handler(new PhraseRecognizedEventArgs(keyword)));
+                Engine.Guard(() => handler(new PhraseRecognizedEventArgs(keyword)));
         }
     }
 }
