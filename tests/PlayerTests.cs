@@ -1,26 +1,14 @@
-using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Play;
 
 public class PlayerTests
 {
     static readonly string[] Prayer = { "Padre nostro", "Che sei nei cieli", "Sia santificato il tuo nome", "E venga il tuo regno", "Sia fatta la tua volonta" };
 
     static Slider Bar() => Object.FindObjectOfType<Bar>().powerUpBar;
-
-    static bool Shown(string name) => GameObject.Find(name) != null;
-
-    static GameObject Monster(float x, float y, int type = 1) =>
-        Object.Instantiate(Object.FindObjectOfType<MonsterSpawner>().monsterTypes[type], new Vector3(x, y, 0), Quaternion.identity).gameObject;
-
-    static List<string> Log()
-    {
-        var log = new List<string>();
-        Engine.Output = log.Add;
-        return log;
-    }
 
     // The bar reaches 1 after five steps; one more event arms the shield.
     static void FillBar()
@@ -105,7 +93,7 @@ public class PlayerTests
         Play.MainScene();
         var camera = GameObject.Find("Main Camera").transform;
         var rest = camera.position;
-        GameObject mid = Monster(0, 0), low = Monster(2, -1), far = Monster(14, -1);
+        Transform mid = Place(1, 0, 0), low = Place(1, 2, -1), far = Place(1, 14, -1);
         Engine.Hear("Ave Maria");
         Engine.Hear("Piena di grazia");
         Engine.Hear("Il signore e con te");
@@ -139,7 +127,7 @@ public class PlayerTests
         Assert.Equal(0.2f, bar.value, 3);
         Engine.Hear(Prayer[1]);
         Assert.Equal(0.4f, bar.value, 3);
-        Monster(-2, 0, 0);
+        Place(0, -2, 0);
         Engine.Hear("Amen");
         Engine.Run(0.5f);
         Assert.Equal(0.6f, bar.value, 3);

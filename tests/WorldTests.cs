@@ -3,21 +3,17 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
+using static Play;
 
 public class WorldTests
 {
     static void AssertOpen(params string[] scenes) =>
         Assert.Equal(scenes, Enumerable.Range(0, SceneManager.sceneCount).Select(i => SceneManager.GetSceneAt(i).name));
 
-    static Transform Place(int type, float x, float y) =>
-        Object.Instantiate(Object.FindObjectOfType<MonsterSpawner>().monsterTypes[type], new Vector3(x, y, 0), Quaternion.identity);
-
     static GameObject[] Monsters() => GameObject.FindGameObjectsWithTag("Monster");
 
     // Fired monster bullets; templates sit under monsters.
     static GameObject[] Shots() => GameObject.FindGameObjectsWithTag("Bullet").Where(b => b.transform.parent == null).ToArray();
-
-    static bool Shown(string name) => GameObject.Find(name) != null;
 
     static void RunUntil(System.Func<bool> done)
     {
@@ -71,8 +67,7 @@ public class WorldTests
         Engine.Run(0.5f);
         Assert.Equal(1, Time.timeScale);
         AssertOpen("MainScene");
-        var log = new List<string>();
-        Engine.Output = log.Add;
+        var log = Log();
         Engine.Hear("Alleluia"); // the closed menu no longer listens
         Assert.Empty(log);
     }
@@ -209,8 +204,7 @@ public class WorldTests
         Place(1, 2, 2); // shoots him from above
         Engine.Run(4);
         Assert.True(Shown("Health1"));
-        var log = new List<string>();
-        Engine.Output = log.Add;
+        var log = Log();
         Place(1, -5, 0);
         Place(1, -5, 0); // two hits at once: one death
         Engine.Run(0.1f);
