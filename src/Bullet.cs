@@ -41,9 +41,9 @@ public class Bullet : MonoBehaviour
         // it to stay inert.
         bullet.GetComponent<SphereCollider>().enabled = true;
         bullet.transform.GetChild(0).gameObject.SetActive(true);
-        var bulletScrpit = bullet.GetComponent<Bullet>();
-        bulletScrpit.SetLifeTime(lifeTime);
-        bulletScrpit.MoveForward();
+        var bulletScript = bullet.GetComponent<Bullet>();
+        bulletScript.SetLifeTime(lifeTime);
+        bulletScript.MoveForward();
 
         
     }

@@ -23,7 +23,7 @@ public class Menu : MonoBehaviour
     /// <summary>
     /// Plays hallelijah, then after 8 seconds loads SplashScreen on top of the current scene.
     /// </summary>
-    private IEnumerator InNomeDiDioCroutine()
+    private IEnumerator InNomeDiDioCoroutine()
     {
         hallelijah.Play();
 
@@ -53,7 +53,7 @@ public class Menu : MonoBehaviour
             background.Play();
         }
 
-        StartCoroutine(InNomeDiDioCroutine());
+        StartCoroutine(InNomeDiDioCoroutine());
     }
 
     private void OnDestroy()

@@ -14,10 +14,10 @@ public class MuroDellaFede : Bullet
         // Re-casting restarts the full duration, because the old timer would otherwise clear the
         // shield early.
         StopAllCoroutines();
-        StartCoroutine(ActivateShiled(playerHealth));
+        StartCoroutine(ActivateShield(playerHealth));
     }
 
-    private IEnumerator ActivateShiled(PlayerHealth playerHealth)
+    private IEnumerator ActivateShield(PlayerHealth playerHealth)
     {
         transform.GetChild(0).gameObject.SetActive(true);
         yield return new WaitForSeconds(lifeTime);

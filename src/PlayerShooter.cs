@@ -87,7 +87,7 @@ public class PlayerShooter : MonoBehaviour
             if (powerUpReady)
             {
                 muroDellaFede.Shoot(playerHealth);
-                ResePowerUp();
+                ResetPowerUp();
             }
         }
     }
@@ -131,7 +131,7 @@ public class PlayerShooter : MonoBehaviour
         powerUpReady = true;
     }
 
-    private void ResePowerUp()
+    private void ResetPowerUp()
     {
         powerUpReady = false;
     }

@@ -5,13 +5,13 @@ using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 public class SplashScreen : MonoBehaviour
 {
-    private Image splashImmage;
+    private Image splashImage;
 
     public float loadDuration;
 
     private void Awake()
     {
-        splashImmage = GetComponent<Image>();
+        splashImage = GetComponent<Image>();
     }
     private void OnEnable()
     {
@@ -33,7 +33,7 @@ public class SplashScreen : MonoBehaviour
         {
             timer += Time.deltaTime; 
             var lerp = Mathf.Lerp(0f, 1f, timer / loadDuration);
-            splashImmage.color = new Color(splashImmage.color.r, splashImmage.color.g,splashImmage.color.b , lerp);
+            splashImage.color = new Color(splashImage.color.r, splashImage.color.g,splashImage.color.b , lerp);
             yield return null;
         }
 
@@ -48,7 +48,7 @@ public class SplashScreen : MonoBehaviour
         {
             timer +=0.02f;
             var lerp = Mathf.Lerp(1f, 0f, timer / loadDuration);
-            splashImmage.color = new Color(splashImmage.color.r, splashImmage.color.g, splashImmage.color.b, lerp);
+            splashImage.color = new Color(splashImage.color.r, splashImage.color.g, splashImage.color.b, lerp);
             yield return null;
         }
         Time.timeScale = 1;
