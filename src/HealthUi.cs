@@ -24,16 +24,16 @@ public class HealthUi : MonoBehaviour
         EventManager.OnHealthUpdate -= OnHealthUpdate;
     }
 
-    private void OnHealthUpdate(float arg0)
+    private void OnHealthUpdate(float health)
     {
         // Negative health leaves the bar as it is. At 0 every stage is hidden; any value of 3 or
         // more would index past the array.
-        if (arg0 < 0) return;
+        if (health < 0) return;
 
         ResetStages();
 
-        if (arg0 != 0)
-            healthBarStages[(int)arg0].gameObject.SetActive(true);
+        if (health != 0)
+            healthBarStages[(int)health].gameObject.SetActive(true);
     }
 
     private void ResetStages()

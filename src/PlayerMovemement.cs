@@ -13,7 +13,7 @@ public class PlayerMovemement : MonoBehaviour
     public float rollTreshHold;
     public float pitchTreshHold;
     public AudioSource audioSourceMain, audioSourceMoving;
-    private AudioController audioManager;
+    private AudioController audioController;
 
     private Rigidbody rb;
     private Vector3 currentDirection;
