@@ -111,7 +111,7 @@ public class Monster : MonoBehaviour
 
             // True while the yaw is between 9 and 171 degrees, e.g. 100 gives 0.11; MonsterShooter
             // holds fire while this is true.
-            isRotating = Mathf.Abs(((currentRotation - 90) / 90)) < 0.9 ? true : false;
+            isRotating = Mathf.Abs((currentRotation - 90) / 90) < 0.9;
         }
 
         transform.rotation = Quaternion.Euler(new Vector3(0, currentRotation, 0));
